@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using DataTransfer;
+using Encrypter;
 using System.Text.RegularExpressions;
 using Microsoft.VisualBasic.FileIO;
 using System.Data;
