@@ -880,6 +880,118 @@ namespace ElraRel
         }
 
 
+        /// <summary>
+        /// Builds a session tab in code, as ReconfigureButtons builds its header: the JavaScript
+        /// code, result and notes boxes that a session file keeps, and the file options that the
+        /// GetOptionFor getters read, each with a caption. Without a RootNode the title is
+        /// "Session " + SessionCount, the pattern the Save menu item relies on to choose Save As.
+        /// With one (Open Session) the title is the file's session name and the three boxes take
+        /// the decrypted texts of ConfigNode. The tab goes in before + Session, is selected and
+        /// becomes CurrentSession.
+        /// </summary>
+        public void AddSession(XmlNode RootNode, XmlNode ConfigNode)
+        {
+            TransferSession thisSession = new TransferSession();
+
+            System.Windows.Controls.Grid thisGrid = new System.Windows.Controls.Grid();
+            thisGrid.Margin = new Thickness(5.0);
+            ColumnDefinition gridCol1 = new ColumnDefinition();
+            gridCol1.Width = new GridLength(0, GridUnitType.Auto);
+            ColumnDefinition gridCol2 = new ColumnDefinition();
+            gridCol2.Width = new GridLength(1, GridUnitType.Star);
+            thisGrid.ColumnDefinitions.Add(gridCol1);
+            thisGrid.ColumnDefinitions.Add(gridCol2);
+
+            //Each row holds its caption in column 0 and its control in column 1
+            void AddRow(string caption, UIElement control)
+            {
+                RowDefinition gridRow = new RowDefinition();
+                gridRow.Height = new GridLength(0, GridUnitType.Auto);
+                thisGrid.RowDefinitions.Add(gridRow);
+
+                System.Windows.Controls.Label lblCaption = new System.Windows.Controls.Label();
+                lblCaption.Content = caption;
+                thisGrid.Children.Add(lblCaption);
+                System.Windows.Controls.Grid.SetRow(lblCaption, thisGrid.RowDefinitions.Count - 1);
+                System.Windows.Controls.Grid.SetColumn(lblCaption, 0);
+
+                thisGrid.Children.Add(control);
+                System.Windows.Controls.Grid.SetRow(control, thisGrid.RowDefinitions.Count - 1);
+                System.Windows.Controls.Grid.SetColumn(control, 1);
+            }
+
+            System.Windows.Controls.TextBox NewMultiLineTextBox()
+            {
+                System.Windows.Controls.TextBox thisBox = new System.Windows.Controls.TextBox();
+                thisBox.AcceptsReturn = true;
+                thisBox.AcceptsTab = true;
+                thisBox.TextWrapping = TextWrapping.Wrap;
+                thisBox.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+                thisBox.Height = 120.0;
+                return thisBox;
+            }
+
+            //The three texts that a session file keeps
+            thisSession.thisTextBox = NewMultiLineTextBox();
+            AddRow("JavaScript Code:", thisSession.thisTextBox);
+            thisSession.thisTextBoxResult = NewMultiLineTextBox();
+            AddRow("Result:", thisSession.thisTextBoxResult);
+            thisSession.thisTextBoxNotes = NewMultiLineTextBox();
+            AddRow("Notes:", thisSession.thisTextBoxNotes);
+
+            //The file options read by the GetOptionFor getters
+            thisSession.thisHasFieldsEnclosedInQuotes = new System.Windows.Controls.CheckBox();
+            AddRow("Fields Enclosed In Quotes:", thisSession.thisHasFieldsEnclosedInQuotes);
+            thisSession.txtDelimiter = new System.Windows.Controls.TextBox();
+            thisSession.txtDelimiter.Text = ",";
+            AddRow("Delimiter:", thisSession.txtDelimiter);
+            thisSession.ChkUseFileHeaderAsColumnNames = new System.Windows.Controls.CheckBox();
+            thisSession.ChkUseFileHeaderAsColumnNames.IsChecked = true;
+            AddRow("Use File Header As Column Names:", thisSession.ChkUseFileHeaderAsColumnNames);
+            thisSession.ChkUsePrefixAsColumnNames = new System.Windows.Controls.CheckBox();
+            AddRow("Use Prefix As Column Names:", thisSession.ChkUsePrefixAsColumnNames);
+            thisSession.txtColumnPrefix = new System.Windows.Controls.TextBox();
+            AddRow("Column Prefix:", thisSession.txtColumnPrefix);
+            thisSession.txtSchemaTableName = new System.Windows.Controls.TextBox();
+            AddRow("Schema.Table:", thisSession.txtSchemaTableName);
+            thisSession.txtTableColumnWidth = new System.Windows.Controls.TextBox();
+            AddRow("Table Column Width:", thisSession.txtTableColumnWidth);
+            thisSession.RecreateTableIfExists = new System.Windows.Controls.CheckBox();
+            AddRow("Recreate Table If Exists:", thisSession.RecreateTableIfExists);
+            //Its getter parses the text as an Int16
+            thisSession.txtMaxSimConnections = new System.Windows.Controls.TextBox();
+            thisSession.txtMaxSimConnections.Text = "1";
+            AddRow("Max Simultaneous Connections:", thisSession.txtMaxSimConnections);
+
+            ScrollViewer thisScroll = new ScrollViewer();
+            thisScroll.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            thisScroll.Content = thisGrid;
+            TabItem thisTab = new TabItem();
+            thisTab.Content = thisScroll;
+
+            string thisTitle = "";
+            if (RootNode != null)
+            {
+                //Opened from a session file: its name and its decrypted texts
+                thisTitle = RootNode.Attributes["sessionName"].Value;
+                thisSession.thisTextBox.Text = StringCipher.Decrypt(ConfigNode.Attributes["thisTextBox"].Value, "SESSION_PASSPHRASE_PLACEHOLDER");
+                thisSession.thisTextBoxResult.Text = StringCipher.Decrypt(ConfigNode.Attributes["thisTextBoxResult"].Value, "SESSION_PASSPHRASE_PLACEHOLDER");
+                thisSession.thisTextBoxNotes.Text = StringCipher.Decrypt(ConfigNode.Attributes["thisTextBoxNotes"].Value, "SESSION_PASSPHRASE_PLACEHOLDER");
+            }
+            else
+            {
+                thisTitle = "Session " + SessionCount;
+                SessionCount++;
+            }
+
+            //The new tab takes the next index, in front of the + Session tab
+            TabItemSession thisTabSession = new TabItemSession(thisTitle, theseTabs.Count, thisTab, thisSession);
+            theseTabs.Add(thisTabSession);
+            TabSession.Items.Insert(thisTabSession.Index, thisTab);
+            thisTabSession.ReconfigureButtons();
+            CurrentSession = thisSession;
+        }
+
         /*-----------------Menu Code-------------------*/
         private void new_session_event_click(object sender, RoutedEventArgs e)
         {
