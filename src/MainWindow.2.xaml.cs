@@ -939,6 +939,25 @@ namespace ElraRel
             thisSession.thisTextBoxNotes = NewMultiLineTextBox();
             AddRow("Notes:", thisSession.thisTextBoxNotes);
 
+            //The data file: its path with a Browse button, its type, and a Preview button
+            thisSession.txtFilePath = new System.Windows.Controls.TextBox();
+            thisSession.txtFilePath.IsReadOnly = true;
+            System.Windows.Controls.Button btnBrowse = new System.Windows.Controls.Button();
+            btnBrowse.Content = "Browse...";
+            btnBrowse.Click += handle_browse_file_click;
+            DockPanel thisFilePanel = new DockPanel();
+            DockPanel.SetDock(btnBrowse, Dock.Right);
+            thisFilePanel.Children.Add(btnBrowse);
+            thisFilePanel.Children.Add(thisSession.txtFilePath);
+            AddRow("Data File:", thisFilePanel);
+            thisSession.lblFileTypeValue = new System.Windows.Controls.Label();
+            AddRow("File Type:", thisSession.lblFileTypeValue);
+            System.Windows.Controls.Button btnPreview = new System.Windows.Controls.Button();
+            btnPreview.Content = "Preview";
+            btnPreview.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            btnPreview.Click += handle_preview_file_click;
+            AddRow("File Preview:", btnPreview);
+
             //The file options read by the GetOptionFor getters
             thisSession.thisHasFieldsEnclosedInQuotes = new System.Windows.Controls.CheckBox();
             AddRow("Fields Enclosed In Quotes:", thisSession.thisHasFieldsEnclosedInQuotes);
@@ -1149,6 +1168,62 @@ namespace ElraRel
         private void handle_about_option_click(object sender, RoutedEventArgs e)
         {
             AboutWindow thisWin = new AboutWindow();
+            thisWin.Owner = this;
+            thisWin.Show();
+        }
+
+        /// <summary>
+        /// Chooses the current session's data file and opens a connection of its type: a
+        /// TextFieldParser for .csv and text files, an opened OLE DB connection for .xls and .xlsx.
+        /// HDR=NO because the readers take row 0 as the header row themselves.
+        /// </summary>
+        private void handle_browse_file_click(object sender, RoutedEventArgs e)
+        {
+            var dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Filter = "Data files (*.txt;*.csv;*.xls;*.xlsx)|*.txt;*.csv;*.xls;*.xlsx"; // Filter files by extension
+
+            // Show open file dialog box
+            if (dlg.ShowDialog() != true)
+                return;
+
+            string filename = dlg.FileName;
+            CurrentSession.strFileName = filename;
+            CurrentSession.txtFilePath.Text = filename;
+
+            //Close a connection left from an earlier choice
+            if (CurrentSession.FileConnectionTxt != null)
+                CurrentSession.FileConnectionTxt.Close();
+            if (CurrentSession.FileConnectionCsv != null)
+                CurrentSession.FileConnectionCsv.Close();
+            if (CurrentSession.FileConnectionExcel != null)
+                CurrentSession.FileConnectionExcel.Close();
+
+            string extension = System.IO.Path.GetExtension(filename).ToLowerInvariant();
+            if (extension == ".csv")
+            {
+                CurrentSession.FileType = TransferSession.FileConnectionType.Csv;
+                CurrentSession.FileConnectionCsv = new TextFieldParser(filename);
+            }
+            else if (extension == ".xls" || extension == ".xlsx")
+            {
+                string excelVersion = (extension == ".xls") ? "Excel 8.0" : "Excel 12.0 Xml";
+                CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                CurrentSession.FileConnectionExcel = new OleDbConnection("Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + filename + ";Extended Properties=\"" + excelVersion + ";HDR=NO;IMEX=1\"");
+                CurrentSession.FileConnectionExcel.Open();
+            }
+            else
+            {
+                CurrentSession.FileType = TransferSession.FileConnectionType.Text;
+                CurrentSession.FileConnectionTxt = new TextFieldParser(filename);
+            }
+
+            CurrentSession.IsFileOpen = true;
+            CurrentSession.lblFileTypeValue.Content = CurrentSession.FileType.ToString();
+        }
+
+        private void handle_preview_file_click(object sender, RoutedEventArgs e)
+        {
+            FilePreviewWindow thisWin = new FilePreviewWindow(this);
             thisWin.Owner = this;
             thisWin.Show();
         }
