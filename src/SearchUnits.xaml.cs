@@ -325,9 +325,9 @@ namespace ElraRel
     {
         /// <summary>
         /// This takes a start/end pair, unlike string.Substring, which takes a start and a length.
-        /// Equal indexes return "" before any clamping. A start past the end returns "". An end
-        /// past the end is cut to str.Length. For example, "abcdef".SubstringE(2, 10) clamps the
-        /// end to 6 and returns "cdef".
+        /// Equal indexes return "" before any clamping. A negative end or a start past the end
+        /// returns "". An end past the end is cut to str.Length. For example,
+        /// "abcdef".SubstringE(2, 10) clamps the end to 6 and returns "cdef".
         /// </summary>
         public static string SubstringE(this string str, int startindex, int endindex) {
             if (startindex == endindex)
@@ -335,7 +335,7 @@ namespace ElraRel
             if (startindex < 0)
                 startindex = 0;
             if (endindex < 0)
-                startindex = 0;
+                return "";
             if (startindex > str.Length)
                 return "";
             if (endindex > str.Length)

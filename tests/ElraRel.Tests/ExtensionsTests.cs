@@ -10,6 +10,7 @@ namespace ElraRel.Tests
         [InlineData("abcdef", 2, 10, "cdef")] // end past the end is cut to the length
         [InlineData("abc", 5, 6, "")]         // start past the end
         [InlineData("abcdef", -2, 3, "abc")]  // negative start counts from 0
+        [InlineData("abcdef", 2, -1, "")]     // negative end
         public void SubstringE_TakesTheSpanBetweenTwoIndexes(string text, int start, int end, string expected)
         {
             Assert.Equal(expected, text.SubstringE(start, end));
