@@ -175,7 +175,8 @@ namespace ElraRel
                     }
                     catch (Exception)
                     {
-
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
 
                 }
@@ -291,6 +292,8 @@ namespace ElraRel
                         {
                             ExecutingSession.FileConnectionTxt = null;
                         }
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
                 }
 
@@ -405,6 +408,8 @@ namespace ElraRel
                         {
                             ExecutingSession.FileConnectionCsv = null;
                         }
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
                 }
 
@@ -412,6 +417,8 @@ namespace ElraRel
 
             if (GetOptionForUsePrefixAsColumnNamesFromExecutingSession)
             {
+                //The prefix pass replaces what a header pass read, as it does in the preview
+                DataRow.Clear();
                 //Execution for Excel files!
                 string thisPrefix = GetOptionForColumnPrefixFromExecutingSession;
                 //Check our option if we want to use the first line as the data source
@@ -471,8 +478,9 @@ namespace ElraRel
                             string[] thisRow = null;
                             if (iRowCount == 0)
                             {
-                                //Define just our headers
+                                //Define our headers, and the first data row with them
                                 FieldsUsedForHeaders = new string[row.ItemArray.Length];
+                                thisRow = new string[row.ItemArray.Length];
                             }
                             else
                             {
@@ -492,6 +500,7 @@ namespace ElraRel
                                 {
                                     
                                     FieldsUsedForHeaders[i] = thisPrefix + (i+1).ToString();
+                                    thisRow[i] = FormatSQLString(row.ItemArray[i].ToString());
                                 }
 
                                 //otherwise proceed to define our data
@@ -503,17 +512,16 @@ namespace ElraRel
                                 }
                             }
 
-                            //This key ensures our header data is not stored into our data row next to the data.
-                            //This bit of code is what makes sure our first data row is not our header.
-                            if(iRowCount > 0)
-                                DataRow.Add(thisRow);
+                            //In prefix mode the first row is data as well, so every row is stored.
+                            DataRow.Add(thisRow);
 
                             iRowCount += 1;
                         }
                     }
                     catch (Exception)
                     {
-
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
 
                 }
@@ -553,8 +561,9 @@ namespace ElraRel
                                 string[] thisRow = null;
                                 if (iRowCount == 0)
                                 {
-                                    //Define just our header row
+                                    //Define our header row, and the first data row with it
                                     FieldsUsedForHeaders = new string[fields.Length];
+                                    thisRow = new string[fields.Length];
                                 }
                                 else
                                 {
@@ -571,6 +580,7 @@ namespace ElraRel
                                     {
 
                                         FieldsUsedForHeaders[iFieldCount] = thisPrefix + iFieldCountHeader.ToString();
+                                        thisRow[iFieldCount] = FormatSQLString(field.ToString());
                                         iFieldCount++;
                                         iFieldCountHeader++;
                                     }
@@ -590,12 +600,8 @@ namespace ElraRel
                                     }
                                 }
 
-                                //This key ensures our header data is not stored into 
-                                //our data row next to the data.
-                                if (iRowCount > 0)
-                                {
-                                    DataRow.Add(thisRow);
-                                }
+                                //In prefix mode the first row is data as well, so every row is stored.
+                                DataRow.Add(thisRow);
 
                                 iRowCount += 1;
                             }
@@ -614,6 +620,8 @@ namespace ElraRel
                         {
                             ExecutingSession.FileConnectionTxt = null;
                         }
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
                 }
 
@@ -653,8 +661,9 @@ namespace ElraRel
                                 string[] thisRow = null;
                                 if (iRowCount == 0)
                                 {
-                                    //Define just our header row
+                                    //Define our header row, and the first data row with it
                                     FieldsUsedForHeaders = new string[fields.Length];
+                                    thisRow = new string[fields.Length];
                                 }
                                 else
                                 {
@@ -672,6 +681,7 @@ namespace ElraRel
                                     {
 
                                         FieldsUsedForHeaders[iFieldCount] = thisPrefix + iFieldCountHeader.ToString();
+                                        thisRow[iFieldCount] = FormatSQLString(field.ToString());
                                         iFieldCount++;
                                         iFieldCountHeader++;
                                     }
@@ -690,12 +700,8 @@ namespace ElraRel
                                 }
                                 
 
-                                //This key ensures our header data is not stored into 
-                                //our data row next to the data.
-                                if (iRowCount > 0)
-                                {
-                                    DataRow.Add(thisRow);
-                                }
+                                //In prefix mode the first row is data as well, so every row is stored.
+                                DataRow.Add(thisRow);
 
                                 iRowCount += 1;
                             }
@@ -713,6 +719,8 @@ namespace ElraRel
                         {
                             ExecutingSession.FileConnectionCsv = null;
                         }
+                        //Hand the failure to the caller rather than return partial data
+                        throw;
                     }
                 }
 
