@@ -176,6 +176,8 @@ namespace ElraRel
                         }
                         catch (Exception e)
                         {
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                     if (this.thisMainWindow.CurrentSession.FileType == MainWindow.TransferSession.FileConnectionType.Text)
@@ -199,8 +201,8 @@ namespace ElraRel
                                     string[] rowFields = parser.ReadFields();
                                     DataRow inputRow = Data.NewRow();
                                     int arrayIndex = 0;
-                                        // A data row with more fields than the header row throws
-                                        // on the extra index and drops into the catch below.
+                                        // Fields beyond the header row are skipped, as the transfer
+                                        // skips them.
                                         foreach (string field in rowFields)
                                         {
                                         if (rowCount == 1)
@@ -222,7 +224,7 @@ namespace ElraRel
                                                 Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
-                                        else
+                                        else if (arrayIndex < Data.Columns.Count)
                                         {
                                             // Text fields are not trimmed here, unlike the Excel
                                             // path.
@@ -260,6 +262,8 @@ namespace ElraRel
                             }
                             catch (Exception e2)
                             { this.thisMainWindow.CurrentSession.FileConnectionTxt = null; }
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                     if (this.thisMainWindow.CurrentSession.FileType == MainWindow.TransferSession.FileConnectionType.Csv)
@@ -303,7 +307,7 @@ namespace ElraRel
                                                 Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
-                                        else
+                                        else if (arrayIndex < Data.Columns.Count)
                                         {
                                             inputRow[arrayIndex] = field.ToString();
                                                 arrayIndex++;
@@ -336,11 +340,13 @@ namespace ElraRel
                             }
                             catch (Exception e2)
                             { this.thisMainWindow.CurrentSession.FileConnectionCsv = null; }
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                 }
-                // In prefix mode the first row still only defines how many columns there are and
-                // is not shown as data.
+                // In prefix mode the first row defines how many columns there are and is shown as
+                // data too.
                 if (this.thisMainWindow.GetOptionForUsePrefixAsColumnNames)
                 {
                     string fileColumnsPrefix = this.thisMainWindow.GetOptionForColumnPrefix;
@@ -381,16 +387,10 @@ namespace ElraRel
                                             // three cells give Col1, Col2, Col3.
                                             Data.Columns.Add(fileColumnsPrefix + (itemArrayIndex + 1).ToString());
                                     }
-                                    else
-                                    {
-                                        inputRow[itemArrayIndex] = row.ItemArray[itemArrayIndex].ToString();
-                                    }
+                                    inputRow[itemArrayIndex] = row.ItemArray[itemArrayIndex].ToString();
                                 }
 
-                                if (rowCount > 1)
-                                {
-                                    Data.Rows.Add(inputRow);
-                                }
+                                Data.Rows.Add(inputRow);
                                     if (rowCount > 140)
                                     {
                                         break;
@@ -403,6 +403,8 @@ namespace ElraRel
                         }
                         catch (Exception e)
                         {
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                     if (this.thisMainWindow.CurrentSession.FileType == MainWindow.TransferSession.FileConnectionType.Text)
@@ -433,17 +435,14 @@ namespace ElraRel
                                             Data.Columns.Add(fileColumnsPrefix + arrayIndex.ToString());
                                             arrayIndex++;
                                         }
-                                        else
+                                        if (arrayIndex2 < Data.Columns.Count)
                                         {
                                                 inputRow[arrayIndex2] = field.ToString();
                                                 arrayIndex2++;
                                             }
                                     }
 
-                                    if (rowCount > 1)
-                                    {
-                                        Data.Rows.Add(inputRow);
-                                    }
+                                    Data.Rows.Add(inputRow);
                                     if (rowCount > 140)
                                     {
                                         break;
@@ -467,6 +466,8 @@ namespace ElraRel
                             }
                             catch (Exception e2)
                             { this.thisMainWindow.CurrentSession.FileConnectionTxt = null; }
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                     if (this.thisMainWindow.CurrentSession.FileType == MainWindow.TransferSession.FileConnectionType.Csv)
@@ -495,17 +496,14 @@ namespace ElraRel
                                             Data.Columns.Add(fileColumnsPrefix + arrayIndex.ToString());
                                             arrayIndex++;
                                         }
-                                        else
+                                        if (arrayIndex2 < Data.Columns.Count)
                                         {
                                                 inputRow[arrayIndex2] = field.ToString();
                                                 arrayIndex2++;
                                             }
                                     }
 
-                                    if (rowCount > 1)
-                                    {
-                                        Data.Rows.Add(inputRow);
-                                    }
+                                    Data.Rows.Add(inputRow);
                                     if (rowCount > 140)
                                     {
                                         break;
@@ -529,13 +527,20 @@ namespace ElraRel
                             }
                             catch (Exception e2)
                             { this.thisMainWindow.CurrentSession.FileConnectionCsv = null; }
+                            // Hand the failure on so that the window shows it
+                            throw;
                         }
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Do not do anything
+                // Replace the loading message with the reason the file could not be shown
+                this.FilePreview.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => {
+                    DataTable Data = new DataTable();
+                    Data.Columns.Add("Error: " + ex.Message);
+                    this.FilePreview.ItemsSource = Data.DefaultView;
+                }));
             }
         }
 
