@@ -64,9 +64,9 @@ namespace ElraRel
                     new Action(
                         () =>
                         {
-                            // Trimming means a delimiter typed as whitespace alone, such as a tab
-                            // or space, comes back as an empty string.
-                            returnValue = CurrentSession.txtDelimiter.Text.Trim();
+                            // Surrounding whitespace is trimmed, unless the delimiter is whitespace
+                            // alone, such as a tab or space.
+                            returnValue = CurrentSession.txtDelimiter.Text.Trim() == "" ? CurrentSession.txtDelimiter.Text : CurrentSession.txtDelimiter.Text.Trim();
                         }
                     )
                 );
@@ -269,7 +269,7 @@ namespace ElraRel
                     new Action(
                         () =>
                         {
-                            returnValue = ExecutingSession.txtDelimiter.Text.Trim();
+                            returnValue = ExecutingSession.txtDelimiter.Text.Trim() == "" ? ExecutingSession.txtDelimiter.Text : ExecutingSession.txtDelimiter.Text.Trim();
                         }
                     )
                 );
