@@ -478,14 +478,11 @@ namespace ElraRel
                             string[] thisRow = null;
                             if (iRowCount == 0)
                             {
-                                //Define our headers, and the first data row with them
+                                //Define just our headers
                                 FieldsUsedForHeaders = new string[row.ItemArray.Length];
-                                thisRow = new string[row.ItemArray.Length];
                             }
-                            else
-                            {
-                                thisRow = new string[FieldsUsedForHeaders.Length];
-                            }
+                            //In prefix mode every row, the first included, is data
+                            thisRow = new string[FieldsUsedForHeaders.Length];
                             //Since we have developed our headers we can
                             //now assign the data we need to our array
                             //By design the only way this can fail
@@ -500,16 +497,12 @@ namespace ElraRel
                                 {
                                     
                                     FieldsUsedForHeaders[i] = thisPrefix + (i+1).ToString();
-                                    thisRow[i] = FormatSQLString(row.ItemArray[i].ToString());
                                 }
 
-                                //otherwise proceed to define our data
+                                //then define our data
                                 //All we are doing here is loading
                                 //the data for each row into the DataRow
-                                else
-                                {
-                                    thisRow[i] = FormatSQLString(row.ItemArray[i].ToString());
-                                }
+                                thisRow[i] = FormatSQLString(row.ItemArray[i].ToString());
                             }
 
                             //In prefix mode the first row is data as well, so every row is stored.
@@ -561,14 +554,11 @@ namespace ElraRel
                                 string[] thisRow = null;
                                 if (iRowCount == 0)
                                 {
-                                    //Define our header row, and the first data row with it
+                                    //Define just our header row
                                     FieldsUsedForHeaders = new string[fields.Length];
-                                    thisRow = new string[fields.Length];
                                 }
-                                else
-                                {
-                                    thisRow = new string[FieldsUsedForHeaders.Length];
-                                }
+                                //In prefix mode every row, the first included, is data
+                                thisRow = new string[FieldsUsedForHeaders.Length];
                                 int iFieldCount = 0;
                                 int iFieldCountHeader = 1;
                                 foreach (string field in fields)
@@ -661,14 +651,11 @@ namespace ElraRel
                                 string[] thisRow = null;
                                 if (iRowCount == 0)
                                 {
-                                    //Define our header row, and the first data row with it
+                                    //Define just our header row
                                     FieldsUsedForHeaders = new string[fields.Length];
-                                    thisRow = new string[fields.Length];
                                 }
-                                else
-                                {
-                                    thisRow = new string[FieldsUsedForHeaders.Length];
-                                }
+                                //In prefix mode every row, the first included, is data
+                                thisRow = new string[FieldsUsedForHeaders.Length];
                                 int iFieldCount = 0;
                                 int iFieldCountHeader = 1;
 
