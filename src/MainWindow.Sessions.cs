@@ -718,7 +718,7 @@ namespace ElraRel
             return HeadersToDataRows;
         }
 
-        private void thisC_Click(object sender, RoutedEventArgs e)
+        private void handle_close_tab_click(object sender, RoutedEventArgs e)
         {
             string thisTag = ((CrossButton)sender).Tag.ToString();
 
@@ -828,7 +828,7 @@ namespace ElraRel
             sw0.Close();
         }
 
-        private void thisC2_Click(object sender, RoutedEventArgs e)
+        private void handle_save_tab_click(object sender, RoutedEventArgs e)
         {
             //Thisr tag is the current session index
             string thisTag = ((SaveButton)sender).Tag.ToString();
@@ -1153,7 +1153,7 @@ namespace ElraRel
             AddSession(null, null);
         }
 
-        private void handle_qsg1_option_click(object sender, RoutedEventArgs e)
+        private void handle_quick_start_guide_option_click(object sender, RoutedEventArgs e)
         {
             QuickStartGuideFTS thisWin = new QuickStartGuideFTS();
             thisWin.Owner = this;

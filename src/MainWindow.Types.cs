@@ -21,8 +21,8 @@ namespace ElraRel
 {
     public partial class MainWindow : Window
     {
-        public static RoutedCommand Command1 = new RoutedCommand();
-        public static RoutedCommand Command2 = new RoutedCommand();
+        public static RoutedCommand CloseAppCommand = new RoutedCommand();
+        public static RoutedCommand NewSessionCommand = new RoutedCommand();
         public class TabItemSession
         {
             /// <summary>
@@ -106,7 +106,7 @@ namespace ElraRel
                 cbtn.IsEnabled = true;
                 cbtn.Name = "crossCntrl";
                 cbtn.Tag = Index.ToString();
-                cbtn.Click += m_window.thisC_Click;
+                cbtn.Click += m_window.handle_close_tab_click;
                 // The Z-index of 80 keeps the button above the label if the label's text spills
                 // into the button columns.
                 Panel.SetZIndex(cbtn, 80);
@@ -125,7 +125,7 @@ namespace ElraRel
                 scbtn.IsEnabled = true;
                 Panel.SetZIndex(scbtn, 80);
                 scbtn.Tag = Index.ToString();
-                scbtn.Click += m_window.thisC2_Click;
+                scbtn.Click += m_window.handle_save_tab_click;
                 header.Children.Add(scbtn);
                 Grid.SetRow(scbtn, 0);
                 Grid.SetColumn(scbtn, 1);

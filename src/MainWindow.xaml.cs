@@ -511,12 +511,12 @@ namespace ElraRel
 
             // Ctrl+E is bound to closing the app and Ctrl+N to opening a new session, through the
             // bindings added below.
-            Command1.InputGestures.Add(new KeyGesture(Key.E, ModifierKeys.Control));
-            Command2.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Control));
+            CloseAppCommand.InputGestures.Add(new KeyGesture(Key.E, ModifierKeys.Control));
+            NewSessionCommand.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Control));
 
             // Defining command bindings and adding them to CommandBindings collection
-            this.CommandBindings.Add(new CommandBinding(Command1, handle_close_app_from_command));
-            this.CommandBindings.Add(new CommandBinding(Command2, handle_new_session_from_command));
+            this.CommandBindings.Add(new CommandBinding(CloseAppCommand, handle_close_app_from_command));
+            this.CommandBindings.Add(new CommandBinding(NewSessionCommand, handle_new_session_from_command));
 
 
 
