@@ -128,7 +128,7 @@ namespace ElraRel
                                     // as column names.
                                     if (rowCount == 1)
                                     {
-                                        List<MainWindow.ColumnName> colNameMatch = colName.FindAll(xls => xls.NameCol == row.ItemArray[itemArrayIndex].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                        List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == row.ItemArray[itemArrayIndex].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
 
 
                                         // A repeated name gets the highest suffix seen so far plus
@@ -207,7 +207,7 @@ namespace ElraRel
                                         {
                                         if (rowCount == 1)
                                         {
-                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
 
 
                                             if (colNameMatch.Count > 0)
@@ -290,7 +290,7 @@ namespace ElraRel
                                         {
                                         if (rowCount == 1)
                                         {
-                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
 
 
                                             if (colNameMatch.Count > 0)

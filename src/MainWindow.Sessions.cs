@@ -138,7 +138,7 @@ namespace ElraRel
                                 //Check to see which column header we are building out
                                 if (iRowCount == 0)
                                 {
-                                    List<ColumnName> FindDuplicate = ColList.FindAll(xls => xls.NameCol == row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                    List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                     if (FindDuplicate.Count > 0)
                                     {
                                         int FindMax = FindDuplicate.Max(x => x.IdxCol);
@@ -235,7 +235,7 @@ namespace ElraRel
                                     //or if we need to process row data
                                     if (iRowCount == 0)
                                     {
-                                        List<ColumnName> FindDuplicate = ColList.FindAll(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                         if (FindDuplicate.Count > 0)
                                         {
                                             int FindMax = FindDuplicate.Max(x => x.IdxCol);
@@ -352,7 +352,7 @@ namespace ElraRel
                                     //or if we need to process row data
                                     if (iRowCount == 0)
                                     {
-                                        List<ColumnName> FindDuplicate = ColList.FindAll(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                         if (FindDuplicate.Count > 0)
                                         {
                                             int FindMax = FindDuplicate.Max(x => x.IdxCol);
@@ -723,23 +723,23 @@ namespace ElraRel
             string thisTag = ((CrossButton)sender).Tag.ToString();
 
             //Remove all session tabs, keeping the + Session tab.
-            for (int rvx = TabSession.Items.Count-2; rvx > -1; rvx--)
+            for (int i = TabSession.Items.Count-2; i > -1; i--)
             {
-                TabSession.Items.RemoveAt(rvx);
+                TabSession.Items.RemoveAt(i);
             }
 
             //Remove the containing TabItemSession
-            TabItemSession tbu = theseTabs.Find(t => t.Index == Convert.ToInt16(thisTag));
-            theseTabs.Remove(tbu);
+            TabItemSession closedTab = theseTabs.Find(t => t.Index == Convert.ToInt16(thisTag));
+            theseTabs.Remove(closedTab);
 
             //reconfigure tabs
-            int iHH = 0;
-            foreach(TabItemSession thisTx in theseTabs)
+            int newIndex = 0;
+            foreach(TabItemSession thisTabSession in theseTabs)
             {
-                thisTx.Index = iHH;
-                thisTx.ReconfigureButtons();
-                TabSession.Items.Insert(thisTx.Index, thisTx.Tab);
-                iHH++;
+                thisTabSession.Index = newIndex;
+                thisTabSession.ReconfigureButtons();
+                TabSession.Items.Insert(thisTabSession.Index, thisTabSession.Tab);
+                newIndex++;
             }
         }
 
@@ -759,7 +759,7 @@ namespace ElraRel
                 // Save document
                 string filename = dlg.FileName;
                 CurrentSession.SaveFilePath = filename;
-                StreamWriter sw0 = new StreamWriter(filename);
+                StreamWriter writer = new StreamWriter(filename);
                 
 
                 XmlDocument xmlDoc = new XmlDocument();
@@ -787,15 +787,15 @@ namespace ElraRel
 
                 docNode.AppendChild(configNode);
 
-                sw0.Write("<?xml version=\"1.0\"?>" + xmlDoc.InnerXml);
-                sw0.Close();
+                writer.Write("<?xml version=\"1.0\"?>" + xmlDoc.InnerXml);
+                writer.Close();
             }
         }
 
         private void executeSave()
         {
             string filename = CurrentSession.SaveFilePath;
-            StreamWriter sw0 = new StreamWriter(filename);
+            StreamWriter writer = new StreamWriter(filename);
             XmlDocument xmlDoc = new XmlDocument();
             XmlNode docNode = xmlDoc.CreateElement("ElraRel");
             xmlDoc.AppendChild(docNode);
@@ -824,24 +824,24 @@ namespace ElraRel
 
             docNode.AppendChild(configNode);
 
-            sw0.Write("<?xml version=\"1.0\"?>" + xmlDoc.InnerXml);
-            sw0.Close();
+            writer.Write("<?xml version=\"1.0\"?>" + xmlDoc.InnerXml);
+            writer.Close();
         }
 
         private void handle_save_tab_click(object sender, RoutedEventArgs e)
         {
-            //Thisr tag is the current session index
+            //This tag is the current session index
             string thisTag = ((SaveButton)sender).Tag.ToString();
 
             //Convert our thisTag to an integer
-            int idxu = Convert.ToInt16(thisTag);
+            int tabIndex = Convert.ToInt16(thisTag);
 
             //Set our active index as selected
-            TabSession.SelectedIndex = idxu;
+            TabSession.SelectedIndex = tabIndex;
 
-            //Match our tafindidx with the currently selected index
+            //Find the session of the currently selected index
 
-            TabItemSession found = theseTabs.Find(xl => xl.Index == TabSession.SelectedIndex);
+            TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
             if (found != null)
                 CurrentSession = found.TransferSession;
 
@@ -1046,36 +1046,36 @@ namespace ElraRel
             int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
-            TabItemSession found = theseTabs.Find(xl => xl.Index == TabSession.SelectedIndex);
+            TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
             if (found != null)
                 CurrentSession = found.TransferSession;
             else
                 return;
 
 
-            //Thisr tag is the current session index
+            //This tag is the current session index
             string thisTag = TabSession.SelectedIndex.ToString();
 
 
             //Remove all session tabs, keeping the + Session tab.
-            for (int rvx = TabSession.Items.Count - 2; rvx > -1; rvx--)
+            for (int i = TabSession.Items.Count - 2; i > -1; i--)
             {
-                TabSession.Items.RemoveAt(rvx);
+                TabSession.Items.RemoveAt(i);
             }
 
 
             //Remove the containing TabItemSession
-            TabItemSession tbu = theseTabs.Find(t => t.Index == Convert.ToInt16(thisTag));
-            theseTabs.Remove(tbu);
+            TabItemSession closedTab = theseTabs.Find(t => t.Index == Convert.ToInt16(thisTag));
+            theseTabs.Remove(closedTab);
 
             //reconfigure tabs
-            int iHH = 0;
-            foreach (TabItemSession thisTx in theseTabs)
+            int newIndex = 0;
+            foreach (TabItemSession thisTabSession in theseTabs)
             {
-                thisTx.Index = iHH;
-                thisTx.ReconfigureButtons();
-                TabSession.Items.Insert(thisTx.Index, thisTx.Tab);
-                iHH++;
+                thisTabSession.Index = newIndex;
+                thisTabSession.ReconfigureButtons();
+                TabSession.Items.Insert(thisTabSession.Index, thisTabSession.Tab);
+                newIndex++;
             }
 
            
@@ -1087,7 +1087,7 @@ namespace ElraRel
             int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
-            TabItemSession found = theseTabs.Find(xl => xl.Index == TabSession.SelectedIndex);
+            TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
             if (found != null)
                 CurrentSession = found.TransferSession;
             else
@@ -1128,7 +1128,7 @@ namespace ElraRel
             int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
-            TabItemSession found = theseTabs.Find(xl => xl.Index == TabSession.SelectedIndex);
+            TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
             if (found != null)
                 CurrentSession = found.TransferSession;
             else
@@ -1253,7 +1253,7 @@ namespace ElraRel
 
                     TransferSessionIdx = TabSession.SelectedIndex;
                     TabItem selectedTab = (TabItem)TabSession.Items[TabSession.SelectedIndex];
-                    TabItemSession found = theseTabs.Find(xl => xl.Index == TabSession.SelectedIndex);
+                    TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
                     if (found != null)
                         CurrentSession = found.TransferSession;
                 }

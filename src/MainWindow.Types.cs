@@ -97,10 +97,10 @@ namespace ElraRel
 
                 // The "as" cast gives null if the resource is missing or is not a Style. The
                 // button then gets no style instead of throwing.
-                Style closetabx = m_window.CloseTab["CrossButton"] as Style;
+                Style closetab = m_window.CloseTab["CrossButton"] as Style;
 
                 CrossButton cbtn = new CrossButton();
-                cbtn.Style = closetabx;
+                cbtn.Style = closetab;
                 cbtn.Width = 15.0; cbtn.Height = 15.0;
 
                 cbtn.IsEnabled = true;
