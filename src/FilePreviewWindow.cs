@@ -109,7 +109,6 @@ namespace ElraRel
                             // rows are shown.
                             adapter.Fill(data);
                             adapter.Dispose();
-                            List<string[]> xlsRows = new List<string[]>();
                             DataTable Data = new DataTable();
 
                             List<MainWindow.ColumnName> colName = new List<MainWindow.ColumnName>();
@@ -370,19 +369,16 @@ namespace ElraRel
                             data = new DataSet();
                             adapter.Fill(data);
                             adapter.Dispose();
-                            List<string[]> xlsRows = new List<string[]>();
                             DataTable Data = new DataTable();
 
                             int rowCount = 1;
                             foreach (DataRow row in data.Tables[0].Rows)
                             {
-                                string[] rowInfo = new string[row.ItemArray.Length];
                                 DataRow inputRow = Data.NewRow();
                                 for (int itemArrayIndex = 0; itemArrayIndex < row.ItemArray.Length; itemArrayIndex++)
                                 {
                                     if (rowCount == 1)
                                     {
-                                        rowInfo[itemArrayIndex] = row.ItemArray[itemArrayIndex].ToString().Trim();
                                             // Columns are numbered from 1: with prefix "Col",
                                             // three cells give Col1, Col2, Col3.
                                             Data.Columns.Add(fileColumnsPrefix + (itemArrayIndex + 1).ToString());

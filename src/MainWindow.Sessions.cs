@@ -99,8 +99,6 @@ namespace ElraRel
 
                         }
 
-                        //Define a new DataTable
-                        DataTable table = new DataTable();
 
                         List<ColumnName> ColList = new List<ColumnName>();
 
@@ -192,8 +190,6 @@ namespace ElraRel
                             parser.TextFieldType = FieldType.Delimited;
                             parser.SetDelimiters(new string[] { GetOptionForDelimiterFromExecutingSession });
 
-                            //Define a new DataTable
-                            DataTable table = new DataTable();
 
                             //We are going to parse with headers as they are the column names
 
@@ -309,8 +305,6 @@ namespace ElraRel
                             parser.TextFieldType = FieldType.Delimited;
                             parser.SetDelimiters(new string[] { GetOptionForDelimiterFromExecutingSession });
 
-                            //Define a new DataTable
-                            DataTable table = new DataTable();
 
                             //We are going to parse with headers as they are the column names
 
@@ -458,9 +452,6 @@ namespace ElraRel
 
                         }
 
-                        //Define a new DataTable
-                        List<string[]> _dataTable = new List<string[]>();
-                        DataTable table = new DataTable();
                         
 
                         //define our initial starting counter
@@ -530,8 +521,6 @@ namespace ElraRel
                             parser.TextFieldType = FieldType.Delimited;
                             parser.SetDelimiters(new string[] { GetOptionForDelimiterFromExecutingSession });
 
-                            //Define a new DataTable
-                            DataTable table = new DataTable();
 
 
                             parser.HasFieldsEnclosedInQuotes = GetOptionForHasFieldsEnclosedInQuotesFromExecutingSession;
@@ -627,8 +616,6 @@ namespace ElraRel
                             parser.TextFieldType = FieldType.Delimited;
                             parser.SetDelimiters(new string[] { GetOptionForDelimiterFromExecutingSession });
 
-                            //Define a new DataTable
-                            DataTable table = new DataTable();
 
 
                             parser.HasFieldsEnclosedInQuotes = GetOptionForHasFieldsEnclosedInQuotesFromExecutingSession;
@@ -1042,8 +1029,6 @@ namespace ElraRel
 
         private void handle_close_session_click(object sender, RoutedEventArgs e)
         {
-            //Get our selected session idx
-            int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
             TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
@@ -1083,8 +1068,6 @@ namespace ElraRel
 
         private void handle_save_session_click(object sender, RoutedEventArgs e)
         {
-            //Get our selected session idx
-            int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
             TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
@@ -1124,8 +1107,6 @@ namespace ElraRel
 
         private void handle_save_as_session_click(object sender, RoutedEventArgs e)
         {
-            //Get our selected session idx
-            int idx = TabSession.SelectedIndex;
 
             //Find our selected session data
             TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
@@ -1252,7 +1233,6 @@ namespace ElraRel
                 {
 
                     TransferSessionIdx = TabSession.SelectedIndex;
-                    TabItem selectedTab = (TabItem)TabSession.Items[TabSession.SelectedIndex];
                     TabItemSession found = theseTabs.Find(t => t.Index == TabSession.SelectedIndex);
                     if (found != null)
                         CurrentSession = found.TransferSession;
