@@ -151,7 +151,7 @@ namespace ElraRel
                                     }
                                     else
                                     {
-                                        inputRow[itemArrayIndex] = rowInfo[itemArrayIndex].ToString();
+                                        inputRow[itemArrayIndex] = rowInfo[itemArrayIndex];
                                     }
                                 }
 
@@ -206,28 +206,28 @@ namespace ElraRel
                                         {
                                         if (rowCount == 1)
                                         {
-                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
 
 
                                             if (colNameMatch.Count > 0)
                                             {
                                                 int maxIdxValue = colNameMatch.Max(x => x.IdxCol);
                                                 maxIdxValue = maxIdxValue + 1;
-                                                colName.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), maxIdxValue));
+                                                colName.Add(new MainWindow.ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), maxIdxValue));
 
-                                                Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + maxIdxValue);
+                                                Data.Columns.Add(field.Trim().Replace(Environment.NewLine, "").Replace(" ", "") + maxIdxValue);
                                             }
                                             else
                                             {
-                                                colName.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
-                                                Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                                colName.Add(new MainWindow.ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
+                                                Data.Columns.Add(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
                                         else if (arrayIndex < Data.Columns.Count)
                                         {
                                             // Text fields are not trimmed here, unlike the Excel
                                             // path.
-                                            inputRow[arrayIndex] = field.ToString();
+                                            inputRow[arrayIndex] = field;
                                                 arrayIndex++;
                                         }
                                     }
@@ -289,26 +289,26 @@ namespace ElraRel
                                         {
                                         if (rowCount == 1)
                                         {
-                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                            List<MainWindow.ColumnName> colNameMatch = colName.FindAll(col => col.NameCol == field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
 
 
                                             if (colNameMatch.Count > 0)
                                             {
                                                 int maxIdxValue = colNameMatch.Max(x => x.IdxCol);
                                                 maxIdxValue = maxIdxValue + 1;
-                                                colName.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), maxIdxValue));
+                                                colName.Add(new MainWindow.ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), maxIdxValue));
 
-                                                Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + maxIdxValue);
+                                                Data.Columns.Add(field.Trim().Replace(Environment.NewLine, "").Replace(" ", "") + maxIdxValue);
                                             }
                                             else
                                             {
-                                                colName.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
-                                                Data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                                colName.Add(new MainWindow.ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
+                                                Data.Columns.Add(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
                                         else if (arrayIndex < Data.Columns.Count)
                                         {
-                                            inputRow[arrayIndex] = field.ToString();
+                                            inputRow[arrayIndex] = field;
                                                 arrayIndex++;
                                         }
                                     }
@@ -433,7 +433,7 @@ namespace ElraRel
                                         }
                                         if (arrayIndex2 < Data.Columns.Count)
                                         {
-                                                inputRow[arrayIndex2] = field.ToString();
+                                                inputRow[arrayIndex2] = field;
                                                 arrayIndex2++;
                                             }
                                     }
@@ -494,7 +494,7 @@ namespace ElraRel
                                         }
                                         if (arrayIndex2 < Data.Columns.Count)
                                         {
-                                                inputRow[arrayIndex2] = field.ToString();
+                                                inputRow[arrayIndex2] = field;
                                                 arrayIndex2++;
                                             }
                                     }

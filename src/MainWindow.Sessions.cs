@@ -231,22 +231,22 @@ namespace ElraRel
                                     //or if we need to process row data
                                     if (iRowCount == 0)
                                     {
-                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                         if (FindDuplicate.Count > 0)
                                         {
                                             int FindMax = FindDuplicate.Max(x => x.IdxCol);
                                             FindMax++;
 
-                                            ColList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), FindMax));
+                                            ColList.Add(new ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), FindMax));
 
-                                            FieldsUsedForHeaders[iFieldCount] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + FindMax.ToString();
+                                            FieldsUsedForHeaders[iFieldCount] = field.Trim().Replace(Environment.NewLine, "").Replace(" ", "") + FindMax.ToString();
                                             iFieldCount++;
                                         }
                                         else
                                         {
-                                            ColList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
+                                            ColList.Add(new ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
 
-                                            FieldsUsedForHeaders[iFieldCount] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "");
+                                            FieldsUsedForHeaders[iFieldCount] = field.Trim().Replace(Environment.NewLine, "").Replace(" ", "");
                                             iFieldCount++;
                                         }
                                     }
@@ -258,7 +258,7 @@ namespace ElraRel
                                         if (iFieldCount < FieldsUsedForHeaders.Length)
                                         {
                                             //Escape our data for SQL.
-                                            thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                            thisRow[iFieldCount] = FormatSQLString(field);
                                             iFieldCount++;
                                         }
                                     }
@@ -346,22 +346,22 @@ namespace ElraRel
                                     //or if we need to process row data
                                     if (iRowCount == 0)
                                     {
-                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
+                                        List<ColumnName> FindDuplicate = ColList.FindAll(col => col.NameCol == field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                         if (FindDuplicate.Count > 0)
                                         {
                                             int FindMax = FindDuplicate.Max(x => x.IdxCol);
                                             FindMax++;
 
-                                            ColList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), FindMax));
+                                            ColList.Add(new ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), FindMax));
 
-                                            FieldsUsedForHeaders[iFieldCount] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + FindMax.ToString();
+                                            FieldsUsedForHeaders[iFieldCount] = field.Trim().Replace(Environment.NewLine, "").Replace(" ", "") + FindMax.ToString();
                                             iFieldCount++;
                                         }
                                         else
                                         {
-                                            ColList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
+                                            ColList.Add(new ColumnName(field.Trim().Replace(Environment.NewLine, "").Replace(" ", ""), 0));
 
-                                            FieldsUsedForHeaders[iFieldCount] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "");
+                                            FieldsUsedForHeaders[iFieldCount] = field.Trim().Replace(Environment.NewLine, "").Replace(" ", "");
                                             iFieldCount++;
                                         }
                                     }
@@ -373,7 +373,7 @@ namespace ElraRel
                                         if (iFieldCount < FieldsUsedForHeaders.Length)
                                         {
                                             //Escape our data for SQL.
-                                            thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                            thisRow[iFieldCount] = FormatSQLString(field);
                                             iFieldCount++;
                                         }
                                     }
@@ -559,7 +559,7 @@ namespace ElraRel
                                     {
 
                                         FieldsUsedForHeaders[iFieldCount] = thisPrefix + iFieldCountHeader.ToString();
-                                        thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                        thisRow[iFieldCount] = FormatSQLString(field);
                                         iFieldCount++;
                                         iFieldCountHeader++;
                                     }
@@ -571,7 +571,7 @@ namespace ElraRel
                                         if (iFieldCount < FieldsUsedForHeaders.Length)
                                         {
                                             //Escape our data for SQL.
-                                            thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                            thisRow[iFieldCount] = FormatSQLString(field);
                                             iFieldCount++;
                                         }
 
@@ -655,7 +655,7 @@ namespace ElraRel
                                     {
 
                                         FieldsUsedForHeaders[iFieldCount] = thisPrefix + iFieldCountHeader.ToString();
-                                        thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                        thisRow[iFieldCount] = FormatSQLString(field);
                                         iFieldCount++;
                                         iFieldCountHeader++;
                                     }
@@ -667,7 +667,7 @@ namespace ElraRel
                                         if (iFieldCount < FieldsUsedForHeaders.Length)
                                         {
                                             //Escape our data for SQL.
-                                            thisRow[iFieldCount] = FormatSQLString(field.ToString());
+                                            thisRow[iFieldCount] = FormatSQLString(field);
                                             iFieldCount++;
                                         }
                                     }
