@@ -419,22 +419,22 @@ namespace ElraRel
                                 {
                                     // Processing row
                                     string[] rowFields = parser.ReadFields();
-                                    // arrayIndex numbers the header columns from 1; arrayIndex2
+                                    // headerNumber numbers the header columns from 1; dataIndex
                                     // indexes data cells from 0.
-                                    int arrayIndex = 1;
+                                    int headerNumber = 1;
                                         DataRow inputRow = Data.NewRow();
-                                    int arrayIndex2 = 0;
+                                    int dataIndex = 0;
                                     foreach (string field in rowFields)
                                     {
                                         if (rowCount == 1)
                                         {
-                                            Data.Columns.Add(fileColumnsPrefix + arrayIndex.ToString());
-                                            arrayIndex++;
+                                            Data.Columns.Add(fileColumnsPrefix + headerNumber.ToString());
+                                            headerNumber++;
                                         }
-                                        if (arrayIndex2 < Data.Columns.Count)
+                                        if (dataIndex < Data.Columns.Count)
                                         {
-                                                inputRow[arrayIndex2] = field;
-                                                arrayIndex2++;
+                                                inputRow[dataIndex] = field;
+                                                dataIndex++;
                                             }
                                     }
 
@@ -482,20 +482,20 @@ namespace ElraRel
                                 {
                                     // Processing row
                                     string[] rowFields = parser.ReadFields();
-                                    int arrayIndex = 1;
+                                    int headerNumber = 1;
                                         DataRow inputRow = Data.NewRow();
-                                    int arrayIndex2 = 0;
+                                    int dataIndex = 0;
                                     foreach (string field in rowFields)
                                     {
                                         if (rowCount == 1)
                                         {
-                                            Data.Columns.Add(fileColumnsPrefix + arrayIndex.ToString());
-                                            arrayIndex++;
+                                            Data.Columns.Add(fileColumnsPrefix + headerNumber.ToString());
+                                            headerNumber++;
                                         }
-                                        if (arrayIndex2 < Data.Columns.Count)
+                                        if (dataIndex < Data.Columns.Count)
                                         {
-                                                inputRow[arrayIndex2] = field;
-                                                arrayIndex2++;
+                                                inputRow[dataIndex] = field;
+                                                dataIndex++;
                                             }
                                     }
 
